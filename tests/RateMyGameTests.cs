@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class RateMyGameTests {
+    StringWriter output = new StringWriter ();
+
+    public RateMyGameTests(){
+        RateMyGame.instance = null;
+        IPController.instance = null;
+        PlayerPrefs.DeleteAll ();
+        Console.SetOut (output);
+    }
+
+    static void Press(RateMyGame game, string button){
+        game.OnButtonClick (button);
+        Program.Frames ();
+    }
+
+    [Fact]
+    public void SixthAskShowsLikeItAndRateYesOpensStorePage(){
+        RateMyGame game = Program.Build (false);
+        for (int i = 0; i < 5; i++) {
+            Assert.False (game.AskForReview ());
+        }
+        Assert.True (game.AskForReview ());
+        Program.Frames ();
+        Assert.StartsWith ("panel shown, alpha 0.9 | LikeItPopUp y 0 |", Program.Screen ());
+
+        Press (game, "RATE_YES");
+        Assert.Contains ("https://store.example.com/apps/ratemygame", output.ToString ());
+        Assert.False (game.AskForReview ());
+    }
+
+    [Fact]
+    public void RateNoWaitsFortyEightHoursAndCountsAgain(){
+        RateMyGame game = Program.Build (false);
+        for (int i = 0; i < 6; i++) {
+            game.AskForReview ();
+        }
+        Press (game, "RATE_NO");
+        for (int i = 0; i < 10; i++) {
+            Assert.False (game.AskForReview ());
+        }
+        PlayerPrefs.SetString ("lastShow_PopUp", DateTime.UtcNow.AddHours (-49).ToString ());
+        for (int i = 0; i < 5; i++) {
+            Assert.False (game.AskForReview ());
+        }
+        Assert.True (game.AskForReview ());
+    }
+
+    [Fact]
+    public void TestingShowsLikeItAtStartAndFeedbackYesOpensMail(){
+        RateMyGame game = Program.Build (true);
+        Program.Frames ();
+        Assert.StartsWith ("panel shown, alpha 0.9 | LikeItPopUp y 0 |", Program.Screen ());
+
+        Press (game, "FEEDBACK_YES");
+        Assert.Contains ("mailto:feedback@example.com", output.ToString ());
+    }
+
+    [Fact]
+    public void UnknownButtonChangesNothing(){
+        RateMyGame game = Program.Build (true);
+        Program.Frames ();
+        string screen = Program.Screen ();
+        Press (game, "SHARE");
+        Assert.Equal (screen, Program.Screen ());
+    }
+}
