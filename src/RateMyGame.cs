@@ -168,7 +168,13 @@ public class RateMyGame : MonoBehaviour {
 
     void CloseLikeItPopUp(string s){
         likePopup.DOLocalMoveY (1000, 0.2f).OnComplete(()=>{
-            ClosePopupPanal();
+            if ("LIKE_YES" == s) {
+                ShowReviewPopUpAnim ();
+            } else if ("LIKE_NO" == s) {
+                ShowFeedbackPopUpAnim ();
+            } else {
+                ClosePopupPanal();
+            }
         });
 
     }

@@ -28,6 +28,8 @@ public class RateMyGameTests {
         Program.Frames ();
         Assert.StartsWith ("panel shown, alpha 0.9 | LikeItPopUp y 0 |", Program.Screen ());
 
+        Press (game, "LIKE_YES");
+        Assert.Equal ("panel shown, alpha 0.9 | LikeItPopUp y 1000 | RateUsPopUp y 0 | FeedbackPopUp y -1000", Program.Screen ());
         Press (game, "RATE_YES");
         Assert.Contains ("https://store.example.com/apps/ratemygame", output.ToString ());
         Assert.False (game.AskForReview ());
@@ -39,6 +41,7 @@ public class RateMyGameTests {
         for (int i = 0; i < 6; i++) {
             game.AskForReview ();
         }
+        Press (game, "LIKE_YES");
         Press (game, "RATE_NO");
         for (int i = 0; i < 10; i++) {
             Assert.False (game.AskForReview ());
@@ -56,16 +59,21 @@ public class RateMyGameTests {
         Program.Frames ();
         Assert.StartsWith ("panel shown, alpha 0.9 | LikeItPopUp y 0 |", Program.Screen ());
 
+        Press (game, "LIKE_NO");
+        Assert.Equal ("panel shown, alpha 0.9 | LikeItPopUp y 1000 | RateUsPopUp y -1000 | FeedbackPopUp y 0", Program.Screen ());
         Press (game, "FEEDBACK_YES");
         Assert.Contains ("mailto:feedback@example.com", output.ToString ());
     }
 
     [Fact]
-    public void UnknownButtonChangesNothing(){
+    public void UnknownButtonChangesNothingAndFeedbackNoHidesPanel(){
         RateMyGame game = Program.Build (true);
         Program.Frames ();
         string screen = Program.Screen ();
         Press (game, "SHARE");
         Assert.Equal (screen, Program.Screen ());
+        Press (game, "LIKE_NO");
+        Press (game, "FEEDBACK_NO");
+        Assert.StartsWith ("panel hidden, alpha 0 |", Program.Screen ());
     }
 }
