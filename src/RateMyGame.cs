@@ -6,6 +6,7 @@ using DG.Tweening.Core.Easing;
 using DG.Tweening.Core;
 using DG.Tweening.Core.Enums;
 using System;
+using System.Globalization;
 
 public class RateMyGame : MonoBehaviour {
     public static RateMyGame instance = null;
@@ -63,7 +64,7 @@ public class RateMyGame : MonoBehaviour {
         Debug.Log ("Asked!!!");
         ShowLikeItPopUpAnim ();
         // Saved on every prompt so SetHourCounter can measure the remind-later delay from it.
-        PlayerPrefs.SetString (lastShow_PopUp, DateTime.UtcNow.ToString ());
+        PlayerPrefs.SetString (lastShow_PopUp, DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
         return true;
     }
 
@@ -104,16 +105,15 @@ public class RateMyGame : MonoBehaviour {
         DateTime now = DateTime.UtcNow;
         // With no stored time the default is now, giving zero hours, so a remind-later flag with
         // no saved time keeps blocking.
-        string lastTime = PlayerPrefs.GetString (lastShow_PopUp, now.ToString ());
+        string lastTime = PlayerPrefs.GetString (lastShow_PopUp, now.ToString (CultureInfo.InvariantCulture));
 
-        // Parses with the current culture, matching the ToString that stored it; a culture change
-        // between save and load can make Parse throw.
-        DateTime theTime = DateTime.Parse (lastTime);
+        // Parses with the invariant culture, matching the ToString that stored it.
+        DateTime theTime = DateTime.Parse (lastTime, CultureInfo.InvariantCulture);
         hourSince_LastShown = (float)(now - theTime).TotalHours;
     }
 
     void ResetHourCounter(){
-        PlayerPrefs.SetString (lastShow_PopUp, DateTime.UtcNow.ToString ());
+        PlayerPrefs.SetString (lastShow_PopUp, DateTime.UtcNow.ToString (CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ public class RateMyGame : MonoBehaviour {
     /// </summary>
     public void OnButtonClick(string _str){
         if ("RATE_YES" == _str) {
-            CloseLikeItPopUp(_str);
+            CloseReviewPopUpAnim ();
             OpenRateMyGameURL ();
         }else if ("RATE_NO" == _str) {
             CloseReviewPopUpAnim ();

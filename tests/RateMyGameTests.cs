@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -43,10 +44,11 @@ public class RateMyGameTests {
         }
         Press (game, "LIKE_YES");
         Press (game, "RATE_NO");
+        CultureInfo.CurrentCulture = new CultureInfo ("th-TH");
         for (int i = 0; i < 10; i++) {
             Assert.False (game.AskForReview ());
         }
-        PlayerPrefs.SetString ("lastShow_PopUp", DateTime.UtcNow.AddHours (-49).ToString ());
+        PlayerPrefs.SetString ("lastShow_PopUp", DateTime.UtcNow.AddHours (-49).ToString (CultureInfo.InvariantCulture));
         for (int i = 0; i < 5; i++) {
             Assert.False (game.AskForReview ());
         }
