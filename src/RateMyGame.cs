@@ -1,10 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Plugins;
-using DG.Tweening.Plugins.Options;
-using DG.Tweening.Core.Easing;
-using DG.Tweening.Core;
-using DG.Tweening.Core.Enums;
 using System;
 using System.Globalization;
 

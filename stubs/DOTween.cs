@@ -52,7 +52,3 @@ namespace DG.Tweening {
             new Tweener (() => i.color.a, v => i.color.a = v, endValue, duration);
     }
 }
-
-namespace DG.Tweening.Plugins.Options { }
-namespace DG.Tweening.Core.Easing { }
-namespace DG.Tweening.Core.Enums { }
