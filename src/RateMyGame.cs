@@ -51,7 +51,7 @@ public class RateMyGame : MonoBehaviour {
             return false;
         }
 
-        bool isEligible = IsEligibleToAskForRevivew ();
+        bool isEligible = IsEligibleToAskForReview ();
 
         if (!isEligible) {
             return false;
@@ -63,7 +63,7 @@ public class RateMyGame : MonoBehaviour {
         return true;
     }
 
-    bool IsEligibleToAskForRevivew(){
+    bool IsEligibleToAskForReview(){
         
         bool is_Later = (PlayerPrefs.GetInt (isRemind_Later, 0) == 1) ? true : false;
 
@@ -128,7 +128,7 @@ public class RateMyGame : MonoBehaviour {
             RemindMeLater();
         }else if ("FEEDBACK_YES" == _str) {
             CloseFeedbackPopUpAnim ();
-            SendFreedback ();
+            SendFeedback ();
         }else if ("FEEDBACK_NO" == _str) {
             CloseFeedbackPopUpAnim ();
         }
@@ -198,7 +198,7 @@ public class RateMyGame : MonoBehaviour {
         feedbackPopup.DOLocalMoveY (1000, 0.2f).OnComplete(ClosePopupPanal);
     }
 
-    void SendFreedback(){
+    void SendFeedback(){
         IPController.instance.SendFeedbackMail ();
     }
 
