@@ -65,7 +65,7 @@ public class RateMyGame : MonoBehaviour {
 
     bool IsEligibleToAskForReview(){
         
-        bool is_Later = (PlayerPrefs.GetInt (isRemind_Later, 0) == 1) ? true : false;
+        bool is_Later = PlayerPrefs.GetInt (isRemind_Later, 0) == 1;
 
         if (is_Later) { // If player already marked as "REMIND ME LATER"
             SetHourCounter ();
